@@ -320,7 +320,7 @@ namespace DirectoryClientLib
                         SyleLioClientLibRest.DirectorySyncUser[] restSaveSpUsers = MoveItemsRest(spusers, numRequests * ItemsPerRequest, remainder);
                         if (restApiClient != null)
                         {
-                            restApiClient.SyncDirectory(restSaveSpUsers, numRequests + 1, isLast);
+                            restApiClient.SyncDirectory(restSaveSpUsers, numRequests + 1, true);
 
                             syncResponse = new DirectorySyncServiceReference.SynchronizeResponse
                             {
@@ -511,6 +511,7 @@ namespace DirectoryClientLib
             catch (Exception importEx)
             {
                 ErrorMsg = "Directory Sync -- Could not read XML file (syncusers.xml).  Sync terminated: " + importEx;
+                spusers = null;
             }
             finally
             {

@@ -296,7 +296,7 @@ namespace DirectoryClientLib
         /// Despite the event-log parameters, only the trace file is written. eventType, eventId,
         /// category and rawData are ignored.
         /// </summary>
-        public static string WriteLogEntry(string source, string message, EventLogEntryType eventType, int eventId, short category, byte[] rawData)
+        public static string WriteLogEntry(string source, string message, EventLogEntryType eventType, int eventId, short category = 1, byte[] rawData = null)
         {
             string err = string.Empty;
 
