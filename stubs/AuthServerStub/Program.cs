@@ -50,14 +50,12 @@ namespace AuthServerStub
                     if (response.ErrorCode == (int)DirectoryClient.ServerResultCode.Success)
                     {
                         token = Guid.NewGuid().ToString();
-                        lock (tokens) tokens.Add(token);
+                        tokens.Add(token);
                     }
                 }
                 else
                 {
-                    bool knownToken;
-                    lock (tokens) knownToken = tokens.Contains((string)request["Token"]);
-                    response = knownToken
+                    response = tokens.Contains((string)request["Token"])
                         ? Sync(request["Users"].ToObject<DirectorySyncUser[]>(), (int)request["GroupNumber"], (bool)request["LastGroup"])
                         : Refused();
                 }
