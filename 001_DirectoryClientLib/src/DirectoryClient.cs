@@ -545,9 +545,8 @@ namespace DirectoryClientLib
             string val = defaultValue;
             try
             {
-                // The default is replaced by null when the key is absent, so defaultValue only
-                // survives if the lookup throws.
-                val = sd[key];
+                // An absent key keeps defaultValue.
+                val = sd[key] ?? defaultValue;
             }
             catch (Exception) { }
             return val;
@@ -569,7 +568,7 @@ namespace DirectoryClientLib
         }
         static string GetAzAdResourceId(StringDictionary sd)
         {
-            return GetParameterItem(sd, Util.AzAdClientIdToken);
+            return GetParameterItem(sd, Util.AzAdResourcetIdToken);
         }
         static string GetAzAdClientIdPath(StringDictionary sd)
         {

@@ -67,7 +67,7 @@ namespace DirectoryClientLib
                 // First try the specifc variable. It is not going to work if
                 // dtFormat = d then f (date and then full pattern.
                 // but it will work with other formatters.
-                formattedDateTime = sdt.Value.ToString(dtFormat);
+                formattedDateTime = sdt.IsNull ? String.Empty : sdt.Value.ToString(dtFormat);
             }
             else
             {
@@ -126,9 +126,9 @@ namespace DirectoryClientLib
                 var rm = new ResourceManager(resourceName, Assembly.GetExecutingAssembly());
                 sRtnMsg = rm.GetString(searchValue, oCi);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                sRtnMsg = e.ToString();
+                sRtnMsg = sErrorMsg;
             }
 
             return sRtnMsg ?? string.Empty;
@@ -302,7 +302,7 @@ namespace DirectoryClientLib
 
             try
             {
-                WriteTraceFile(source, message);
+                err = WriteTraceFile(source, message);
             }
             catch (Exception e)
             {

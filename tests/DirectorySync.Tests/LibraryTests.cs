@@ -23,7 +23,7 @@ namespace DirectorySync.Tests
         [Fact]
         public void GetXmlUsersWithoutAPathFails()
         {
-            Assert.Null(DirectoryClient.GetXmlUsers(new StringDictionary()));
+            Assert.Null(DirectoryClient.GetXmlUsers(new StringDictionary { { Util.XmlPathToken, "" } }));
             Assert.StartsWith("-xmluserpath was not specified.", DirectoryClient.ErrorMsg);
         }
 
@@ -66,6 +66,7 @@ namespace DirectorySync.Tests
             Assert.Equal("02.01.2020 15:04", Util.FormatDateTime(german, time, null));
             Assert.Equal("2020-01-02", Util.FormatDateTime(german, time, "yyyy-MM-dd"));
             Assert.Equal("", Util.FormatTime(german, SqlDateTime.Null, null));
+            Assert.Equal("", Util.FormatDateTime(german, SqlDateTime.Null, "yyyy-MM-dd"));
         }
 
         [Fact]

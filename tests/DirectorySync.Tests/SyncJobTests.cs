@@ -32,6 +32,7 @@ namespace DirectorySync.Tests
 
         [Theory]
         [InlineData("-restendpoint=http://localhost:8732")]
+        [InlineData("-restendpoint http://localhost:8732")]
         [InlineData("-syncapi=WCF")]
         public void XmlUsersArriveInNumberedGroupsTheLastFlagged(string transport)
         {

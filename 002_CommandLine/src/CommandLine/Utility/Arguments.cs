@@ -34,6 +34,7 @@ namespace CommandLine.Utility {
 
             // Splits on a leading "-", "--" or "/" and on the first "=" or ":". The count of 3
             // leaves any later ":" or "=" inside the value, so "/p:a:b" gives "", "p", "a:b".
+            // A token without that leading switch is a value and is not split.
             var spliter = new Regex(@"^-{1,2}|^/|=|:",
                 RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
@@ -53,7 +54,7 @@ namespace CommandLine.Utility {
             foreach (string Parameter in args) {
                 // A bare value gives 1 part, "-name" gives 2 parts ("" and name), and
                 // "-name=value" gives 3 parts.
-                var parts = spliter.Split(Parameter, 3);
+                var parts = Parameter.StartsWith("-") || Parameter.StartsWith("/") ? spliter.Split(Parameter, 3) : new[] { Parameter };
                 // The upper-casing has no effect on lookups because StringDictionary folds keys to
                 // lower case anyway.
                 currentParameterKey = currentParameterKey?.ToUpper();
