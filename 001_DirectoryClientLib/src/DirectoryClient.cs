@@ -289,7 +289,7 @@ namespace DirectoryClientLib
                     }
                     // The first rejected group stops the run. Groups already accepted are not
                     // undone here.
-                    if (syncResponse.ErrorCode != (int)(int)ServerResultCode.Success)
+                    if (syncResponse.ErrorCode != (int)ServerResultCode.Success)
                     {
                         // A login failure gets a specific message pointing at the -ln and -lp
                         // parameters. Other codes pass the server's text through.
@@ -329,7 +329,7 @@ namespace DirectoryClientLib
                             };
                         }
                     }
-                    if (syncResponse.ErrorCode != (int)(int)ServerResultCode.Success)
+                    if (syncResponse.ErrorCode != (int)ServerResultCode.Success)
                     {
                         ErrorMsg = syncResponse.ErrorMsg;
                         return false;
