@@ -93,15 +93,15 @@ namespace DirectoryClientLib
                 int j = 0;
                 // Login name and password are passed as-is to both the WCF call and the REST
                 // client.
-                string ln = GetParameterItem(parms, "ln");
-                string lp = GetParameterItem(parms, "lp");
+                string ln = GetParameterItem(parms, Util.LoginNameToken);
+                string lp = GetParameterItem(parms, Util.LoginNamePasswordToken);
 
-                SetItemsPerRequest(GetParameterItem(parms, "items"));
+                SetItemsPerRequest(GetParameterItem(parms, Util.ItemsPerServerRequestToken));
                 // Verbose is on only when the "verbose" parameter has a non-empty value. An absent
                 // key turns it off for the rest of the process.
-                Verbose = IsKeyPresent(parms, "verbose");
+                Verbose = IsKeyPresent(parms, Util.VerboseToken);
 
-                string adFilter = GetParameterItem(parms, "adf"); // Ad userfilter
+                string adFilter = GetParameterItem(parms, Util.AdFilterToken); // Ad userfilter
                 if (String.IsNullOrEmpty(adFilter))
                 {
                     // Default filter matches person objects of class user when no -adf is given.
@@ -109,7 +109,7 @@ namespace DirectoryClientLib
                 }
 
 
-                string adDomain = GetParameterItem(parms, "add");
+                string adDomain = GetParameterItem(parms, Util.AdDomainToken);
 
                 
                 
@@ -568,7 +568,7 @@ namespace DirectoryClientLib
         }
         static string GetAzAdResourceId(StringDictionary sd)
         {
-            return GetParameterItem(sd, Util.AzAdResourcetIdToken);
+            return GetParameterItem(sd, Util.AzAdResourceIdToken);
         }
         static string GetAzAdClientIdPath(StringDictionary sd)
         {

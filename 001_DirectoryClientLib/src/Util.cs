@@ -27,10 +27,10 @@ namespace DirectoryClientLib
         public const string RestEndPoint = "restendpoint";
         public const string XmlPathToken = "xmluserpath";
         public const string AzAdClientIdToken = "adazcid";
-        public const string AzAdResourcetIdToken = "adazrid";
+        public const string AzAdResourceIdToken = "adazrid";
         public const string AzAdLoginUrlToken = "adazloginUrl";
         public const string ItemsPerServerRequestToken = "items";
-        public const string RunQuietToken = "verbose";
+        public const string VerboseToken = "verbose";
 
         public static string FormatDate(CultureInfo oCi, SqlDateTime sdt, string dtFormat)
         {

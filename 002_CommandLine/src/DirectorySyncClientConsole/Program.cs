@@ -154,7 +154,7 @@ namespace DirectorySyncClientConsole {
                     // The endpoint is required only for REST. For WCF, restEndpoint stays empty
                     // and is still passed to Synchronize.
                     restEndpoint = DirectoryClient.GetParameterItem(parameters,
-                        "restendpoint");
+                        Util.RestEndPoint);
                     if (String.IsNullOrEmpty(restEndpoint)) {
                         DirectoryClientLib.Util.WriteLogEntry(DirectoryClientLib.Util.GetEventSourceName(),
                             "Directory Sync --Finished: restendpoint" +
