@@ -306,9 +306,8 @@ namespace DirectorySyncClientConsole {
         }
 
         private static DirectoryEntry GetDirectoryEntry(string domain, string username, string password) {
-            var lEntry = new DirectoryEntry(DirConstAdStrLdap + domain, username, password,
+            return new DirectoryEntry(DirConstAdStrLdap + domain, username, password,
                 AuthenticationTypes.Secure | AuthenticationTypes.Sealing);
-            return lEntry;
         }
 
 
